@@ -1,0 +1,198 @@
+#region Using Directives
+
+using System;
+using System.Collections;
+using System.Text;
+
+
+#endregion
+
+/// <summary>Represents one message-sent from gamebots.<p></summary>
+/// <seealso cref="UTMessage"></seealso>
+public class UTAttribute
+{
+
+    /// <summary>Contructs a message with the specified type and data values.<p>
+    /// </summary>
+    public UTAttribute(System.String type, System.Collections.ArrayList values)
+    {
+        // This list is replaced at once by the argument, which is stored by reference and not
+        // copied.
+        this.values = new System.Collections.ArrayList(10);
+        this.type = type;
+        this.values = values;
+    }
+	
+	/// <summary>
+	/// Get the type of this attribute.
+	/// </summary>
+	/// <value> String AttribType </value>
+	public string AttribType
+	{
+		get
+		{
+			return type;
+		}
+	}
+	
+    /// <summary>NOTE: Application specific data is unstructured, so this
+    /// method returns a vector of uninterpreted strings.
+    /// </summary>
+    /// <returns> The values of the attribute. </returns>
+    public System.Collections.ArrayList Values()
+    {
+        return values;
+    }
+	
+    /// <summary>
+    /// Returns the value in the attribute at position i.
+    /// </summary>
+	/// <returns> The value, or null if there is none.
+    /// </returns>
+    public virtual System.Object getValue(int i)
+    {
+        System.String value_Renamed;
+        try
+        {
+            // Any non-string value, such as a nested UTAttribute, throws InvalidCastException
+            // here; only an out-of-range index yields null.
+            value_Renamed = (System.String) values[i];
+        }
+        catch (System.ArgumentOutOfRangeException)
+        {
+            value_Renamed = null;
+        }
+        return value_Renamed;
+    }
+	
+    /// <summary>
+    /// Used to see if the attributes type is this type.
+    /// </summary>
+    /// <param name="otherType"> The type to check. </param>
+    /// <returns>True if this type.</returns>
+    public virtual bool equals(System.String otherType)
+    {
+        // Compared case-insensitively; a null otherType throws.
+        return (type.ToUpper().Equals(otherType.ToUpper()));
+    }
+	
+    /// <summary>Convert to string.<p>
+    /// </summary>
+    public override System.String ToString()
+    {
+        System.String out_Renamed = new System.Text.StringBuilder("{ " + type + " ").ToString();
+        for (int i = 0; i < values.Count; i++)
+            out_Renamed += values[i] + " ";
+        out_Renamed += "}";
+        return out_Renamed;
+    }
+
+
+	#region UTAttribute Constructors
+
+	/// <summary>Contructs a message from the unformatted raw gamebots feedback.<p>
+	/// </summary>
+	public UTAttribute(System.String msg)
+	{
+		values = new System.Collections.ArrayList(10);
+		System.Int32 firstOBrace = msg.IndexOf("{");
+		// A message with no brace is a flat "TYPE v1 v2..." line, split on single spaces, so
+		// double spaces yield empty values.
+		if (firstOBrace == - 1)
+		{
+			System.String[] pieces = msg.Split((" ").ToCharArray());
+			type = pieces[0];
+			if (type.ToUpper().Equals("string".ToUpper()))
+			{
+				System.String foo = new System.Text.StringBuilder().ToString();
+				for (int i = 1; i < pieces.Length; i++)
+					foo += pieces[i] + " ";
+				values.Add(foo);
+			}
+			else if (type.ToUpper().Equals("location".ToUpper()))
+			{
+				if (pieces.Length == 2)
+				{
+					// The separator set is backslash and comma, so "1,2,3" yields three values.
+					System.String[] intPieces = pieces[1].Split("\\,".ToCharArray());
+					for (int i = 0; i < intPieces.Length; i++)
+						values.Add(intPieces[i]);
+				}
+			}
+			else if (type.ToUpper().Equals("rotation".ToUpper()))
+			{
+				if (pieces.Length == 4)
+				{
+					// With 4 pieces the type word itself is also added, as the first value.
+					for (int i = 0; i < pieces.Length; i++)
+					{
+						// String.Replace is literal, not a regular expression, so this only
+						// removes that exact text.
+						pieces[i] = pieces[i].Replace("(\\s\\,)", "");
+						values.Add(pieces[i]);
+					}
+				}
+				else
+				{
+					System.String[] intPieces = pieces[1].Split("\\,".ToCharArray());
+					for (int i = 0; i < intPieces.Length; i++)
+						values.Add(intPieces[i]);
+				}
+			}
+			else
+			{
+				for (int i = 1; i < pieces.Length; i++)
+					values.Add(pieces[i]);
+			}
+		}
+		else
+		{
+			System.Int32 eos = msg.Length;
+			System.Int32 nlev = 0;
+			type = msg.Substring(0, (firstOBrace) - (0));
+			type = type.Trim();
+			firstOBrace++;
+			// nlev counts nested open braces, so only a brace that closes at depth zero ends a
+			// child.
+			for (System.Int32 pos = firstOBrace; pos < eos; pos++)
+			{
+				System.Char c = msg[pos];
+				if (c == '{')
+					nlev++;
+				else if (c == '}')
+				{
+					if (nlev == 0)
+					{
+						// Each top-level braced group becomes a child attribute parsed
+						// recursively; "A {B 1} {C 2}" gives children B and C.
+						UTAttribute newMsg = new UTAttribute(msg.Substring(firstOBrace, pos - firstOBrace));
+						values.Add(newMsg);
+						// The search jumps to the next open brace, so text between groups is
+						// ignored.
+						pos = msg.IndexOf("{", pos);
+						if (pos == - 1)
+							firstOBrace = pos = eos;
+						else
+							firstOBrace = pos = pos + 1;
+					}
+					else
+						nlev--;
+				}
+			}
+			// An unclosed final group leaves firstOBrace short of the end and throws here.
+			if (firstOBrace != eos)
+				throw new System.ArgumentException("UTAttribute: parenthesis mismatch");
+		}
+	}
+
+	#endregion
+
+
+	#region Private / Protected Instance Variables
+
+    internal System.String type;
+    internal System.Collections.ArrayList values;
+
+	#endregion
+
+}
