@@ -13,8 +13,21 @@ using System.Drawing;
 public class MapInfo
 {
     /// <summary>
-    /// MapCenter and Ratio are read-only, and no constructor is shown, so every field keeps its
-    /// default: an empty point, 0 and null.
+    /// Parses one settings line, "Map Name: Map File : Center of Map: Scaling factor", where the
+    /// center is "x,y" in image pixels.
+    /// </summary>
+    public MapInfo(System.String line)
+    {
+        System.String[] parts = line.Split(':');
+        mapName = parts[0].Trim();
+        fileName = parts[1].Trim();
+        System.String[] center = parts[2].Split(',');
+        mapCenter = new System.Drawing.Point(System.Int32.Parse(center[0]), System.Int32.Parse(center[1]));
+        ratio = System.Single.Parse(parts[3], System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// MapCenter and Ratio are read-only, set by the constructor from the settings line.
     /// </summary>
     virtual public System.Drawing.Point MapCenter
     {

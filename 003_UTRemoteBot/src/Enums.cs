@@ -128,7 +128,11 @@ namespace UTRemoteBot
         Vector = 18,
         Fury = 19,
         Lilith = 20,
-        Xan = 21
+        Xan = 21,
+        /// <summary>
+        /// The next skin number after Xan.
+        /// </summary>
+        MakuHuman = 22
     }
 
     public enum BotColour
@@ -140,7 +144,11 @@ namespace UTRemoteBot
         /// <summary>
         /// Uses 255 rather than the next number, keeping it apart from the team values 0 to 3.
         /// </summary>
-        None = 255
+        None = 255,
+        /// <summary>
+        /// The colour that is no team, sharing 255 with None.
+        /// </summary>
+        White = 255
     }
 
     public enum FireType

@@ -180,7 +180,7 @@ namespace UTRemoteBot
                 String rest = vals[i];
                 // Get the last value in the message
                 int ind = rest.LastIndexOf(" ");
-                String val = rest.Substring(ind, rest.Length - 1 - ind);
+                String val = rest.Substring(ind).TrimEnd('}');
                 String teamname = rest.Substring(0, ind);
 
                 try

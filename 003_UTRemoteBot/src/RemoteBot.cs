@@ -102,7 +102,7 @@ namespace UTRemoteBot
         Thread messageLoopThread;
 
         /// <summary>
-        /// Output is written only when the level is above Off.
+        /// Output is written only when the level is above None.
         /// </summary>
         OutputLevel outputLevel; //Affects how much output is written. Default High.
         /// <summary>
@@ -244,7 +244,7 @@ namespace UTRemoteBot
 
             // The banner dashes are the name length plus 19. For example, a 5-character name gives
             // 24 dashes.
-            if (this.outputLevel > OutputLevel.Off)
+            if (this.outputLevel > OutputLevel.None)
             {
                 // Top line of the banner.
                 output.WriteLine(new string('-', agentName.Length + 19));
@@ -259,7 +259,7 @@ namespace UTRemoteBot
             {
                 // The && short-circuits, so the game server is never contacted if the map could
                 // not be loaded.
-                if (this.outputLevel > OutputLevel.Off)
+                if (this.outputLevel > OutputLevel.None)
                     output.WriteLine("Shutting Down Bot.");
                 // Returns with no commands and no message thread. The object stays alive but
                 // inactive.
@@ -284,7 +284,7 @@ namespace UTRemoteBot
         private bool ConnectToMapServer()
         {
             // Progress output only.
-            if (outputLevel > OutputLevel.Off)
+            if (outputLevel > OutputLevel.None)
                 output.WriteLine("Initialising Map (Please Wait)");
             // Establish a connection to the world server on port 3001...
             int connectResult = visCommunicator.Connect();
@@ -308,7 +308,7 @@ namespace UTRemoteBot
         private bool ConnectToGameServer()
         {
             // Establish a connection to the game server on port 3000...
-            if (outputLevel > OutputLevel.Off)
+            if (outputLevel > OutputLevel.None)
                 output.Write("Initialising Game Connection (Please Wait) ");
 
             // Connect returns -1 on failure.
@@ -330,7 +330,7 @@ namespace UTRemoteBot
                     if (messageQueue.Count < 1)
                     {
                         // Prints a dot on each empty poll.
-                        if (outputLevel > OutputLevel.Off)
+                        if (outputLevel > OutputLevel.None)
                             output.Write(". ");
                     }
                     else
@@ -345,7 +345,7 @@ namespace UTRemoteBot
                 while (!connectionEstablished);
 
                 // Confirmation output only.
-                if (outputLevel > OutputLevel.Off)
+                if (outputLevel > OutputLevel.None)
                     output.WriteLine("Connection Established. ");
 
                 // INIT has been sent by this point.

@@ -462,7 +462,7 @@ namespace UTRemoteBot
             {
                 // The connection could not be established, drop the connection and report failure
                 this.tcpClientConnection = null;
-                if (outputLevel > OutputLevel.QUIET)
+                if (outputLevel > OutputLevel.None)
                     output.WriteLine("The Connection Could Not Be Established:\n" + e.Message);
                 return -1;
             }
@@ -522,7 +522,7 @@ namespace UTRemoteBot
                     // Any read failure, including the exception raised when Disconnect closes the
                     // reader underneath, ends the session; the continue then re-checks
                     // IsConnected, which is now false.
-                    if (outputLevel > OutputLevel.QUIET)
+                    if (outputLevel > OutputLevel.None)
                         output.WriteLine("* * * Disconnected From Server * * *");
                     // An exception was thrown, terminate the communication channel
                     this.Disconnect(); 
@@ -618,14 +618,14 @@ namespace UTRemoteBot
                     // Usage of ASCII or any other formatting generates no response, Using UTF8 works
                     byte[] buffer = Encoding.UTF8.GetBytes(message);
                     this.connectionStream.Write(buffer, 0, buffer.Length);
-                    if (outputLevel >= OutputLevel.VERBOSE)
+                    if (outputLevel >= OutputLevel.High)
                         output.WriteLine("Sending Server Message: " + message);
 
                 }
                 catch
                 {
                     // A failed write ends the session in the same way as a failed read.
-                    if (outputLevel > OutputLevel.QUIET)
+                    if (outputLevel > OutputLevel.None)
                         output.WriteLine("* * * Disconnected From Server * * *");
                     //An exception was thrown, terminate the communication channel
                     this.Disconnect(); 
@@ -1296,9 +1296,9 @@ namespace UTRemoteBot
             UTItem item = new UTItem(msg);
             if (item.IsItem(ItemType.Weapon))
             {
-                // The slot gets this bot's own id, not the item's; HasWeapon checks only that the
-                // slot is non-empty.
-                inventory[item.ActualClass] = this.id;
+                // The slot gets the picked-up item's id, which ChangeWeapon sends; HasWeapon checks
+                // only that the slot is non-empty.
+                inventory[item.ActualClass] = msg.GetStringValue(UTMessage.ID);
             }
             return item;
         }

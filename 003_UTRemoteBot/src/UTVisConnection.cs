@@ -34,7 +34,7 @@ namespace UTRemoteBot
         /// </summary>
         private TextWriter outputWriter;
         /// <summary>
-        /// Errors are printed only when this is above Off.
+        /// Errors are printed only when this is above None.
         /// </summary>
         private OutputLevel outputLevel;
 
@@ -82,7 +82,7 @@ namespace UTRemoteBot
             catch (SocketException e)
             {
                 // Reports the socket error.
-                if (outputLevel > OutputLevel.Off)
+                if (outputLevel > OutputLevel.None)
                     outputWriter.WriteLine("The Connection Could Not Be Established:\n" + e.Message);
                 // -1 is the failure code that RemoteBot checks for.
                 return -1;
@@ -109,7 +109,7 @@ namespace UTRemoteBot
             else
             {
                 // Reports that there is no reader.
-                if (outputLevel > OutputLevel.Off)
+                if (outputLevel > OutputLevel.None)
                     outputWriter.WriteLine("Error reading from connection!");
 
                 // An empty string also ends map parsing.
