@@ -18,7 +18,8 @@ namespace Stubs
     public class GameServer
     {
         /// <summary>
-        /// A nav point or item of the world, or a bot: its id, location and world line.
+        /// A nav point or item of the world, or a bot: its id, location and the line that shows it
+        /// in each update (NAV as in the world, an item's SINV sent as INV).
         /// </summary>
         class Point
         {
@@ -60,7 +61,8 @@ namespace Stubs
             level = Path.GetFileNameWithoutExtension(worldFile);
             world = File.ReadAllLines(worldFile);
             foreach (string line in world)
-                (line.StartsWith("NAV") ? navs : items).Add(new Point { Id = Get(line, "Id"), Location = Vector(Get(line, "Location")), Line = line });
+                (line.StartsWith("NAV") ? navs : items).Add(new Point { Id = Get(line, "Id"), Location = Vector(Get(line, "Location")),
+                    Line = line.StartsWith("SINV") ? "INV" + line.Substring(4) : line });
             this.log = log;
         }
 
@@ -143,7 +145,7 @@ namespace Stubs
                     foreach (Bot bot in bots)
                         lines.Add("PLR" + Player(bot));
                     foreach (Point item in items)
-                        lines.Add("INV" + item.Line.Substring(4));
+                        lines.Add(item.Line);
                 }
                 lines.Add("END {Time " + Time() + "}");
                 // Throws once the client has gone, which ends this thread.
@@ -213,7 +215,7 @@ namespace Stubs
                     foreach (Point nav in navs)
                         lines.Add(nav.Line);
                     foreach (Point item in items)
-                        lines.Add("INV" + item.Line.Substring(4));
+                        lines.Add(item.Line);
                     lines.Add(scores + "}");
                     lines.Add("END {Time " + Time() + "}");
                     Send(self, string.Join("\r\n", lines));
