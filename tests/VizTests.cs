@@ -103,3 +103,20 @@ public class VizTests : IDisposable
         Assert.Throws<SocketException>(() => viz.connect("localhost"));
     }
 }
+
+public class UTFlagTests
+{
+    [Theory]
+    [InlineData("0", "Red")]
+    [InlineData("1", "Blue")]
+    public void FlagIsFilledWithItsTeamColour(string team, string colour)
+    {
+        UTFlag flag = new UTFlag(new UTMessage("FLG {Id CTF-Flag" + team + "} {Location 0,0,0} {Team " + team + "} {State Home}"), 10);
+        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(20, 20))
+        {
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+                flag.draw(g, 10, 10, 1.0);
+            Assert.Equal(System.Drawing.Color.FromName(colour).ToArgb(), bitmap.GetPixel(10, 10).ToArgb());
+        }
+    }
+}

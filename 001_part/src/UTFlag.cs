@@ -27,6 +27,7 @@ internal class UTFlag:UTItem
         }
         else
             color = System.Drawing.Color.Blue;
+        myBrush = new System.Drawing.SolidBrush(color);
         // Flags are drawn at three times the default marker size of 0.5.
         markerSize = 1.5;
     }
