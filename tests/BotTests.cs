@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Stubs;
 using Xunit;
@@ -126,9 +128,9 @@ namespace UTRemoteBot.Tests
                 ("strafe {location 1600,0,0} {target DM-Deck16.PathNode1}", () => commands.StrafeTo(node, node)),
                 ("stop", () => commands.StopMovement()),
                 ("stopshoot", () => commands.StopShooting()),
-                ("rotate {amount 32767}", () => commands.RotateBy(90)),
+                ("rotate {amount 16383}", () => commands.RotateBy(90)),
                 ("turnto {target DM-Deck16.Bot9}", () => commands.RotateTo("DM-Deck16.Bot9")),
-                ("turnto {rotation 0,16383,0}", () => commands.RotateTo(45)),
+                ("turnto {rotation 0,8191,0}", () => commands.RotateTo(45)),
                 ("turnto {Location 1,2,3}", () => commands.RotateTo(spot)),
                 ("turnto {target DM-Deck16.PathNode1}", () => commands.RotateTo(node)),
                 ("changeweapon {best}", () => commands.ChangeWeapon()),
@@ -142,6 +144,33 @@ namespace UTRemoteBot.Tests
                 log.Until("Runner: " + line + Environment.NewLine);
             }
             Assert.DoesNotContain("{id p0}", log.ToString());
+        }
+
+        [Fact]
+        public void CommaDecimalCultureAndLongLinesKeepTheServersValues()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                TestBot bot = Join("Local")[0];
+                string path = "", nodes = "";
+                for (int i = 0; i < 30; i++)
+                {
+                    path += " {" + i + " DM-Deck16.PathNode" + i + " " + i + ".5,2,3}";
+                    nodes += " DM-Deck16.PathNode" + i + " " + i + ".5,2,3";
+                }
+                server.Broadcast("PTH {Id far}" + path);
+                bot.UntilEvent("PTH far" + nodes);
+                bot.Commands.RunTo(new UTVector(1.5f, 2, 3));
+                log.Until("Local: runto {location 1.5,2,3}" + Environment.NewLine);
+                bot.Until(() => bot.Me.Location.Equals(new UTVector(1.5f, 2, 3)));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

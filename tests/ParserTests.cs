@@ -20,6 +20,14 @@ namespace UTRemoteBot.Tests
         }
 
         [Fact]
+        public void SublistKeysRunToTheClosingBraceOrTheLastKey()
+        {
+            UTMessage scores = new UTMessage("GAM {TeamScores {0 1}} {PlayerScores {Bot1 3} {Bot2 1}}");
+            Assert.Equal(new[] { "bot1", "bot2" }, scores.GetSublistKeys("PlayerScores"));
+            Assert.Empty(scores.GetSublistKeys("Bot2"));
+        }
+
+        [Fact]
         public void VectorValue()
         {
             UTMessage message = new UTMessage("SLF {Location 1.5,-20,300} {Rotation 7}");

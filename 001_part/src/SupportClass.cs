@@ -289,7 +289,7 @@ public class SupportClass
                     if (this[graphics] == null)
                     {
                         properties = new GraphicsProperties();
-                        properties.color = control.ForeColor;
+                        properties.GraphicPen.Color = properties.GraphicBrush.Color = properties.color = control.ForeColor;
                         properties.BackColor = control.BackColor;
                         properties.TextColor = control.ForeColor;
                         properties.GraphicFont = control.Font;
@@ -842,9 +842,8 @@ public class SupportClass
             bool wasModified = false;
             while (tempIterator.MoveNext())
             {
-                // This is set for any input element, even one not found, so it is true for any
-                // non-empty argument.
-                wasModified = true;
+                // Set once an input element is found, so it is true only when one was removed.
+                wasModified = wasModified || base.Contains(tempIterator.Current);
                 if (base.Contains(tempIterator.Current))
                     base.Remove(tempIterator.Current);
             }
@@ -1234,9 +1233,8 @@ public class SupportClass
         {
             lock (this)
             {
-                // A nanosecond value is multiplied by 100 here, although one tick is 100 ns, so 1
-                // ns counts as 100 ticks.
-                threadField.Join(new System.TimeSpan(MiliSeconds * 10000 + NanoSeconds * 100));
+                // One tick is 100 ns, so the nanoseconds are divided by 100.
+                threadField.Join(new System.TimeSpan(MiliSeconds * 10000 + NanoSeconds / 100));
             }
         }
         

@@ -51,12 +51,12 @@ public class UTAttribute
     /// </returns>
     public virtual System.Object getValue(int i)
     {
-        System.String value_Renamed;
+        System.Object value_Renamed;
         try
         {
-            // Any non-string value, such as a nested UTAttribute, throws InvalidCastException
-            // here; only an out-of-range index yields null.
-            value_Renamed = (System.String) values[i];
+            // A value is a string, or a UTAttribute for a nested braced group; only an
+            // out-of-range index yields null.
+            value_Renamed = values[i];
         }
         catch (System.ArgumentOutOfRangeException)
         {
@@ -123,12 +123,11 @@ public class UTAttribute
 			{
 				if (pieces.Length == 4)
 				{
-					// With 4 pieces the type word itself is also added, as the first value.
-					for (int i = 0; i < pieces.Length; i++)
+					// With 4 pieces, as in "Rotation 1, 2, 3", the type word is skipped and the
+					// comma after each component is removed.
+					for (int i = 1; i < pieces.Length; i++)
 					{
-						// String.Replace is literal, not a regular expression, so this only
-						// removes that exact text.
-						pieces[i] = pieces[i].Replace("(\\s\\,)", "");
+						pieces[i] = pieces[i].Replace(",", "");
 						values.Add(pieces[i]);
 					}
 				}
@@ -168,12 +167,13 @@ public class UTAttribute
 						UTAttribute newMsg = new UTAttribute(msg.Substring(firstOBrace, pos - firstOBrace));
 						values.Add(newMsg);
 						// The search jumps to the next open brace, so text between groups is
-						// ignored.
+						// ignored. pos stays on that brace, so the loop's step lands on the
+						// group's first character.
 						pos = msg.IndexOf("{", pos);
 						if (pos == - 1)
 							firstOBrace = pos = eos;
 						else
-							firstOBrace = pos = pos + 1;
+							firstOBrace = pos + 1;
 					}
 					else
 						nlev--;

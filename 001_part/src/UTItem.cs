@@ -66,9 +66,9 @@ public class UTItem
             {
                 // A missing coordinate makes Double.Parse receive null, which throws
                 // ArgumentNullException, not FormatException, so that case is not caught here.
-                location[0] = Double.Parse((System.String) msg.getValue(UTMessage.LOCATION, 0));
-                location[1] = Double.Parse((System.String) msg.getValue(UTMessage.LOCATION, 1));
-                location[2] = Double.Parse((System.String) msg.getValue(UTMessage.LOCATION, 2));
+                location[0] = Double.Parse((System.String) msg.getValue(UTMessage.LOCATION, 0), System.Globalization.CultureInfo.InvariantCulture);
+                location[1] = Double.Parse((System.String) msg.getValue(UTMessage.LOCATION, 1), System.Globalization.CultureInfo.InvariantCulture);
+                location[2] = Double.Parse((System.String) msg.getValue(UTMessage.LOCATION, 2), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (System.FormatException)
             {
@@ -91,7 +91,8 @@ public class UTItem
         // markerSize is given in map units, so it is multiplied by ratio, while positions are
         // divided by ratio.
         double objectSize = markerSize * ratio;
-        g.FillEllipse(new System.Drawing.SolidBrush(color), (int) ((mapX + location[0] / ratio) - (objectSize / 2)), (int) ((mapY + location[1] / ratio) - (objectSize / 2)), (int) objectSize, (int) objectSize);
+        using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color))
+            g.FillEllipse(brush, (int) ((mapX + location[0] / ratio) - (objectSize / 2)), (int) ((mapY + location[1] / ratio) - (objectSize / 2)), (int) objectSize, (int) objectSize);
     }
     /// <summary> Draw to a graphics object, similar to paint</summary>
     /// <param name="g">Graphics object</param>

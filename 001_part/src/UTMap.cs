@@ -82,7 +82,7 @@ public class UTMap : UserControl
 	{
 		System.Drawing.Graphics g = ev.Graphics;
 		System.Drawing.Rectangle r = ev.ClipRectangle;
-		System.Drawing.Pen p = new System.Drawing.Pen(Brushes.Black);
+		System.Drawing.Pen p = System.Drawing.Pens.Black;
 		
 		// Remove 1 off width and height so it is flush with edge of panel.
 		r.Width -= 1;
@@ -107,8 +107,8 @@ public class UTMap : UserControl
 		int xc, yc;
 		
 		// Work out the offset of the map and the size of the map
-		// so that the map fits in the panel.
-		if ((sz.Height - height) < (sz.Width - width))
+		// so that the map fits in the panel: the axis with the smaller scale limits it.
+		if ((double) sz.Height / (double) height < (double) sz.Width / (double) width)
 		{
 			double scale = (double) sz.Height / (double) height;
 			yOrigin = 0;

@@ -72,12 +72,13 @@ public class UTMessage
 					// {Team 1}" the first group is "Name Bob".
 					UTAttribute a = new UTAttribute(msg.Substring(i, (j) - (i)));
 					SupportClass.PutElement(attribMap, a.AttribType, a);
-					// Move j onto the next open parenthesis, if there is one.
+					// Move j onto the next open parenthesis, if there is one; the loop's step
+					// then lands on the group's first character.
 					j = msg.IndexOf('{', j);
 					if (j == - 1)
 						i = j = msglen;
 					else
-						i = j = j + 1;
+						i = j + 1;
 				}
 			}
 		}

@@ -18,7 +18,7 @@ internal class UTPlayer:UTItem
 		
 		// Converts the second rotation component to radians, with 65535 as a full turn. Example:
 		// 16384 gives about pi/2, so xDir is 0 and yDir is 20, pointing down the screen.
-		rot[1] = Double.Parse((System.String) msg.getValue(UTMessage.ROTATION, 1));
+		rot[1] = Double.Parse((System.String) msg.getValue(UTMessage.ROTATION, 1), System.Globalization.CultureInfo.InvariantCulture);
 		rot[1] = rot[1] / (65535)*2 * Math.PI;
 		// The heading line is a fixed 20 pixels long at any zoom.
 		xDir = (int) (Math.Cos(rot[1]) * 20);
@@ -83,6 +83,6 @@ internal class UTPlayer:UTItem
 		g.DrawLine(myPen, x + halfSize, y + halfSize, x + halfSize + xDir, y + halfSize + yDir);
 		
 		// Draw the players name.
-		g.DrawString(name, f, new System.Drawing.SolidBrush(System.Drawing.Color.White), new System.Drawing.Rectangle((int) ( - size / 2 + mapXc + (location[0] / ratio) * scale) + 10, (int) ( - size / 2 + mapYc + (location[1] / ratio) * scale), 200, 20), s);
+		g.DrawString(name, f, System.Drawing.Brushes.White, new System.Drawing.Rectangle((int) ( - size / 2 + mapXc + (location[0] / ratio) * scale) + 10, (int) ( - size / 2 + mapYc + (location[1] / ratio) * scale), 200, 20), s);
 	}
 } // End of Class "UTPlayer"

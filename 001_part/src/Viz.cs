@@ -135,6 +135,9 @@ public class Viz:IThreadRunnable
 	/// </summary>
 	virtual public void  Run()
 	{
+		// This thread reads and closes only the connection it was started with, so a new one
+		// made by connect is left to its own thread.
+		Connection connection = sock;
 		bool donecopy;
 		System.Threading.Monitor.Enter(done);
 		try
@@ -150,70 +153,77 @@ public class Viz:IThreadRunnable
 		{
 			while (!donecopy)
 			{
-				System.String line = sock.readLine();
+				System.String line = connection.readLine();
+				// Null means the server has closed the connection.
+				if (line == null)
+					break;
 				UTMessage msg = new UTMessage(line);
 				
-				try
+				// Handled on the window's thread, which also paints the map and its items.
+				window.Invoke(new System.Windows.Forms.MethodInvoker(delegate
 				{
-					if (msg.isType(INFO))
+					try
 					{
-						System.String name = (System.String) msg.getValue("Level", 0);
-						// Keeps the text after the first '-' in lower case. Example: "DM-Deck16"
-						// becomes "deck16". With no '-', the whole name is used. Map names in the
-						// settings file must be lower case to match.
-						name = name.Substring(name.IndexOf((System.Char) '-') + 1).ToLower();
-						MapInfo nfo = ((MapInfo) mapMap[name]);
-						if (nfo != null)
+						if (msg.isType(INFO))
 						{
+							System.String name = (System.String) msg.getValue("Level", 0);
+							// Keeps the text after the first '-' in lower case. Example: "DM-Deck16"
+							// becomes "deck16". With no '-', the whole name is used. Map names in the
+							// settings file must be lower case to match.
+							name = name.Substring(name.IndexOf((System.Char) '-') + 1).ToLower();
+							MapInfo nfo = ((MapInfo) mapMap[name]);
+							if (nfo != null)
+							{
+								playerList.Clear();
+								window.updateMap(nfo);
+								levelMap = window.UTMap;
+							}
+							else
+							{
+								System.Console.Error.WriteLine("Map " + name + " not found");
+							}
+						}
+						else if (msg.isType(INVENTORY))
+						{
+							levelMap.addDynamicItem(new UTInventory(msg, levelMap.Ratio));
+						}
+						else if (msg.isType(PLAYER))
+						{
+							playerList.Add(msg.getValue(NAME, 0));
+							levelMap.addDynamicItem(new UTPlayer(msg, levelMap.Ratio));
+						}
+						else if (msg.isType(FLAG))
+						{
+							levelMap.addDynamicItem(new UTFlag(msg, levelMap.Ratio));
+						}
+						else if (msg.isType(BEGIN_MSG))
+						{
+							// BEG starts a new snapshot and END triggers the repaint. Navigation
+							// points are kept across snapshots and are only dropped when MapInfo is
+							// reassigned.
 							playerList.Clear();
-							window.updateMap(nfo);
-							levelMap = window.UTMap;
+							levelMap.clearDynamicItems();
 						}
-						else
+						else if (msg.isType(END_MSG))
 						{
-							System.Console.Error.WriteLine("Map " + name + " not found");
+							levelMap.Refresh();
+							window.Refresh();
+						}
+						else if (msg.isType(NAV_POINT))
+						{
+							levelMap.addStaticItem(new UTNavigation(msg, levelMap.Ratio));
+						}
+						else if (msg.isType(GAME_STATUS))
+						{
 						}
 					}
-					else if (msg.isType(INVENTORY))
+					catch (UTItemException e)
 					{
-						levelMap.addDynamicItem(new UTInventory(msg, levelMap.Ratio));
+						// Only UTItemException skips a single message. Any other exception ends the
+						// loop, and the finally block still closes the socket.
+						System.Console.Error.WriteLine(e);
 					}
-					else if (msg.isType(PLAYER))
-					{
-						playerList.Add(msg.getValue(NAME, 0));
-						levelMap.addDynamicItem(new UTPlayer(msg, levelMap.Ratio));
-					}
-					else if (msg.isType(FLAG))
-					{
-						levelMap.addDynamicItem(new UTFlag(msg, levelMap.Ratio));
-					}
-					else if (msg.isType(BEGIN_MSG))
-					{
-						// BEG starts a new snapshot and END triggers the repaint. Navigation
-						// points are kept across snapshots and are only dropped when MapInfo is
-						// reassigned.
-						playerList.Clear();
-						levelMap.clearDynamicItems();
-					}
-					else if (msg.isType(END_MSG))
-					{
-						levelMap.Refresh();
-						window.Refresh();
-					}
-					else if (msg.isType(NAV_POINT))
-					{
-						levelMap.addStaticItem(new UTNavigation(msg, levelMap.Ratio));
-					}
-					else if (msg.isType(GAME_STATUS))
-					{
-					}
-				}
-				catch (UTItemException e)
-				{
-					// Only UTItemException skips a single message. Any other exception ends the
-					// loop, and the finally block still closes the socket.
-					System.Console.Error.WriteLine(e);
-				}
+				}));
 				
 				// Update done variable from property in case Viz has been stopped.
 				System.Threading.Monitor.Enter(done);
@@ -231,12 +241,17 @@ public class Viz:IThreadRunnable
 		{
 			System.Console.Error.WriteLine("Viz: " + e);
 		}
+		catch (System.InvalidOperationException e)
+		{
+			// The connection was closed by connect, or the window has gone.
+			System.Console.Error.WriteLine("Viz: " + e);
+		}
 		finally
 		{
 			try
 			{
-				sock.close();
-				sock = null;
+				connection.close();
+				System.Threading.Interlocked.CompareExchange(ref sock, null, connection);
 			}
 			catch (System.IO.IOException)
 			{
@@ -263,7 +278,7 @@ public class Viz:IThreadRunnable
 			
 			System.IO.StreamReader tempReader;
 			tempReader = new System.IO.StreamReader(filename);
-			mapFile = new System.IO.StreamReader(tempReader.BaseStream, System.Text.Encoding.GetEncoding(65000));
+			mapFile = new System.IO.StreamReader(tempReader.BaseStream, System.Text.Encoding.UTF8);
 			
 			curLine = mapFile.ReadLine();
 			for (; curLine != null; curLine = mapFile.ReadLine())

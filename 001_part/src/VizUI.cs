@@ -44,8 +44,8 @@ public class VizUI:System.Windows.Forms.Form
 	}
 	
 	/// <summary>
-	/// Reuses the existing control and resets its items and image. It is called from the Viz reader
-	/// thread.
+	/// Reuses the existing control and resets its items and image. The Viz reader calls it on the
+	/// window's thread.
 	/// </summary>
 	public void  updateMap(MapInfo info)
 	{
@@ -68,6 +68,7 @@ public class VizUI:System.Windows.Forms.Form
 		theMap.TabIndex = 4;
 		theMap.TabStop = false;
 		this.Controls.Add(theMap);
+		ResumeLayout();
 		this.Refresh();
 	}
 	virtual public UTMap UTMap

@@ -155,9 +155,10 @@ namespace UTRemoteBot
         /// </summary>
         public void RotateBy(int degrees)
         {
-            // Scales degrees so that 180 maps to 65535. For example, 90 gives 32767.5, which is
-            // truncated to 32767. Inputs outside 0..180 are not clamped and scale in the same way.
-            int val = (int) (((double) (degrees) / (double) 180) * 65535.0);
+            // Scales degrees so that a full turn of 360 maps to 65535. For example, 90 gives
+            // 16383.75, which is truncated to 16383. Inputs outside 0..180 are not clamped and scale
+            // in the same way.
+            int val = (int) (((double) (degrees) / (double) 360) * 65535.0);
             // The scaled amount is sent as a relative turn.
             gameCommunicator.SendMessage("rotate {amount " + val + "}");
         }
@@ -176,8 +177,8 @@ namespace UTRemoteBot
         /// </summary>
         public void RotateTo(int degrees)
         {
-            // For example, 45 degrees gives 16383.75, which is truncated to 16383.
-            int val = (int)(((double)(degrees) / (double)180) * 65535.0);
+            // For example, 45 degrees gives 8191.875, which is truncated to 8191.
+            int val = (int)(((double)(degrees) / (double)360) * 65535.0);
             gameCommunicator.SendMessage("turnto {rotation 0," + val + ",0}");
         }
 

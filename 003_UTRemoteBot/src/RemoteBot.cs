@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -596,12 +597,12 @@ namespace UTRemoteBot
                 // A value that fails to parse ends the loop.
                 try
                 {
-                    // float.Parse uses the current culture.
-                    x = float.Parse(elements[1]);
+                    // The server writes a dot for decimals, whatever the culture here.
+                    x = float.Parse(elements[1], CultureInfo.InvariantCulture);
                     // Second coordinate.
-                    y = float.Parse(elements[2]);
+                    y = float.Parse(elements[2], CultureInfo.InvariantCulture);
                     // Third coordinate.
-                    z = float.Parse(elements[3]);
+                    z = float.Parse(elements[3], CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Sockets;
 using System.IO;
 using System.Threading;
@@ -91,10 +92,9 @@ namespace UTRemoteBot
         /// </returns>
         public override int GetHashCode()
         {
-            // Equals compares coordinates but the hash stays the reference hash, so two equal
-            // vectors usually hash differently and will not match as keys in a Dictionary or
-            // HashSet.
-            return base.GetHashCode();
+            // Built from the same three coordinates that Equals compares, so equal vectors match as
+            // keys in a Dictionary or HashSet.
+            return this._x.GetHashCode() ^ this._y.GetHashCode() ^ this._z.GetHashCode();
         }
 
         /// <summary>
@@ -105,8 +105,8 @@ namespace UTRemoteBot
         /// </returns>
         public override string ToString()
         {
-            // Produces "x,y,z" with no spaces, formatted in the current culture.
-            return "" + this._x + "," + this._y + "," + this._z;
+            // Produces "x,y,z" with no spaces and a dot for decimals, whatever the culture.
+            return this._x.ToString(CultureInfo.InvariantCulture) + "," + this._y.ToString(CultureInfo.InvariantCulture) + "," + this._z.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -376,8 +376,7 @@ namespace UTRemoteBot
         /// <summary>Maximum number of messages.</summary>
         internal const int MAX_MESSAGES = 512;
         /// <summary>
-        /// This must not exceed the length of charBuffer, which is also 512, or the read loop would
-        /// index past the buffer.
+        /// The starting length of charBuffer, which a longer line doubles.
         /// </summary>
         private const int MAX_MESSAGE_SIZE = 512;
 
@@ -402,7 +401,7 @@ namespace UTRemoteBot
         /// <summary>BinaryReader used to read messages from the UnrealEngine server.</summary>
         private BinaryReader reader;
         /// <summary>Character buffer to store the characters without null terminators.</summary>
-        private char[] charBuffer = new char[512];
+        private char[] charBuffer = new char[MAX_MESSAGE_SIZE];
 
         // Temporary message queue to place in complete nav. update/game updates
         /// <summary>Temporary synchronous message queue.</summary>
@@ -536,7 +535,7 @@ namespace UTRemoteBot
                     if (msg.MessageType != UTMessage.NONE && !msg.IsSynchronous)
                     {
                         // Queue up the asynchronous message
-                        this.asyncMsgQueue.Enqueue(msg);
+                        lock (this.asyncMsgQueue) { this.asyncMsgQueue.Enqueue(msg); }
                     }
                     else
                     {
@@ -551,7 +550,7 @@ namespace UTRemoteBot
                         else
                         {
                             // Add the next message of the synchronous message block
-                            this.tempSyncMsgQueue.Enqueue(msg);
+                            lock (this.tempSyncMsgQueue) { this.tempSyncMsgQueue.Enqueue(msg); }
                         }
                     }
                 }
@@ -580,10 +579,12 @@ namespace UTRemoteBot
 
             // Read the characters the server has sent in the stream buffer
             int count = 0;
-            // Characters are read one at a time until a newline or until 512 characters; a longer
-            // line is split, and its rest is read as the next message.
-            while (this.IsConnected && count < MAX_MESSAGE_SIZE)
+            // Characters are read one at a time until a newline; a line longer than the buffer
+            // doubles it, so the line is read whole.
+            while (this.IsConnected)
             {
+                if (count == this.charBuffer.Length)
+                    Array.Resize(ref this.charBuffer, count * 2);
                 charBuffer[count] = this.reader.ReadChar();
                 if (this.charBuffer[count] == '\n')
                     break;
@@ -645,8 +646,10 @@ namespace UTRemoteBot
             lock (this.tempSyncMsgQueue) {
                 // Null entries stop the transfer early and stay in the queue; the same holds for
                 // the two drain loops in GetAllMessages.
-                while (this.tempSyncMsgQueue.Count > 0 && this.tempSyncMsgQueue.Peek() != null)
-                    this.syncMsgQueue.Enqueue(this.tempSyncMsgQueue.Dequeue());
+                lock (this.syncMsgQueue) {
+                    while (this.tempSyncMsgQueue.Count > 0 && this.tempSyncMsgQueue.Peek() != null)
+                        this.syncMsgQueue.Enqueue(this.tempSyncMsgQueue.Dequeue());
+                }
             }
         }
 
@@ -988,7 +991,7 @@ namespace UTRemoteBot
             String tempKey = sublist.ToLower();
             String[] retArray = null;
             int firstIndex = -1; // Used to mark the opening tag
-            int lastIndex = this.messageKeys.Length; // Used to mark the closing tag
+            int lastIndex = this.messageKeys.Length - 1; // Used to mark the closing tag
 
             // Find the desired sublist key and get the indicies of its opening and closing tag
             for (int i = 0; i < this.messageKeys.Length; i++)
@@ -1013,7 +1016,7 @@ namespace UTRemoteBot
             if (firstIndex != -1)
             {
                 // The opening key itself is left out. Without a closing '}' the range runs to the
-                // end of the keys, and lastIndex equal to Length then indexes past the array.
+                // last key, and is empty when the opening key is the last one.
                 firstIndex++;
                 retArray = new String[lastIndex - firstIndex + 1];
                 for (int i = firstIndex; i <= lastIndex; i++)
@@ -1048,12 +1051,10 @@ namespace UTRemoteBot
                         {
                             try
                             {
-                                // Double.Parse follows the current culture, so under a
-                                // comma-decimal culture the server's numbers can parse wrongly or
-                                // throw.
-                                retVector.X = (float)Double.Parse(cArray[0]);
-                                retVector.Y = (float)Double.Parse(cArray[1]);
-                                retVector.Z = (float)Double.Parse(cArray[2]);
+                                // The server writes a dot for decimals, whatever the culture here.
+                                retVector.X = (float)Double.Parse(cArray[0], CultureInfo.InvariantCulture);
+                                retVector.Y = (float)Double.Parse(cArray[1], CultureInfo.InvariantCulture);
+                                retVector.Z = (float)Double.Parse(cArray[2], CultureInfo.InvariantCulture);
                             }
                             catch (System.FormatException e)
                             {
@@ -1134,7 +1135,7 @@ namespace UTRemoteBot
                 {
                     try
                     {
-                        retVal = (float)Double.Parse(CleanEndings(this.messageContents[i]));
+                        retVal = (float)Double.Parse(CleanEndings(this.messageContents[i]), CultureInfo.InvariantCulture);
                     }
                     catch (System.FormatException e)
                     {
@@ -1258,9 +1259,8 @@ namespace UTRemoteBot
             if (selfMessage != null && selfMessage.MessageType == UTMessage.SELF)
             {
                 this.currentAmmo = selfMessage.GetIntValue(UTMessage.AMMO);
-                // The key is read as "Armour"; keys are lowered before matching, so it matches
-                // "armour" but not the ARMOR constant.
-                this.armour = selfMessage.GetIntValue("Armour");
+                // The server's tag is ARMOR; keys are lowered before matching.
+                this.armour = selfMessage.GetIntValue(UTMessage.ARMOR);
             }
 
             // Create an array of empty strings big enough to hold each possible weapon type
@@ -1278,7 +1278,7 @@ namespace UTRemoteBot
             if (selfMessage != null && selfMessage.MessageType == UTMessage.SELF)
             {
                 this.currentAmmo = selfMessage.GetIntValue(UTMessage.AMMO);
-                this.armour = selfMessage.GetIntValue("Armour");
+                this.armour = selfMessage.GetIntValue(UTMessage.ARMOR);
                
                 
             }

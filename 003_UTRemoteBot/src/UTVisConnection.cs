@@ -76,8 +76,8 @@ namespace UTRemoteBot
             {
                 // Connects synchronously and blocks.
                 sock = new TcpClient(server, port);
-                // The reader decodes the stream as UTF-7.
-                br = new StreamReader(new StreamReader(sock.GetStream()).BaseStream, Encoding.UTF7);
+                // The reader decodes the stream as UTF-8.
+                br = new StreamReader(new StreamReader(sock.GetStream()).BaseStream, Encoding.UTF8);
             }
             catch (SocketException e)
             {

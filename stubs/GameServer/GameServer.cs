@@ -203,7 +203,7 @@ namespace Stubs
                         return;
                     Move(self);
                     List<string> lines = new List<string> { "BEG {Time " + Time() + "}",
-                        "SLF" + Player(self) + " {Health 100} {CurrentAmmo 30} {Armour 0} {Firing 0}" };
+                        "SLF" + Player(self) + " {Health 100} {CurrentAmmo 30} {Armor 0} {Firing 0}" };
                     // Damage, pickups and frags are not modelled: they are typed at the console.
                     string scores = "GAM {PlayerScores";
                     foreach (Bot bot in bots)
