@@ -39,11 +39,17 @@ public class VizTests : IDisposable
     }
 
     /// <summary>
-    /// Waits while the window handles the lines that its reader hands to it.
+    /// Waits up to ten seconds while the window handles the lines that its reader hands to it; the
+    /// map changes only then, so the condition is checked in between.
     /// </summary>
     static void Wait(Func<bool> condition)
     {
-        SafeWriter.Wait(() => { Application.DoEvents(); return condition(); });
+        for (int i = 0; i < 100 && !condition(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(100);
+        }
+        Assert.True(condition());
     }
 
     void Serve(string world)
