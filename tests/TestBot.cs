@@ -94,12 +94,15 @@ namespace UTRemoteBot.Tests
         }
 
         /// <summary>
-        /// Waits up to ten seconds for the condition.
+        /// Waits up to ten seconds for the condition; pause, if given, runs before each 100 ms sleep.
         /// </summary>
-        public static void Wait(Func<bool> condition)
+        public static void Wait(Func<bool> condition, Action pause = null)
         {
             for (int i = 0; i < 100 && !condition(); i++)
+            {
+                pause?.Invoke();
                 Thread.Sleep(100);
+            }
             Assert.True(condition());
         }
     }

@@ -44,12 +44,7 @@ public class VizTests : IDisposable
     /// </summary>
     static void Wait(Func<bool> condition)
     {
-        for (int i = 0; i < 100 && !condition(); i++)
-        {
-            Application.DoEvents();
-            Thread.Sleep(100);
-        }
-        Assert.True(condition());
+        SafeWriter.Wait(condition, Application.DoEvents);
     }
 
     void Serve(string world)

@@ -842,10 +842,12 @@ public class SupportClass
             bool wasModified = false;
             while (tempIterator.MoveNext())
             {
-                // Set once an input element is found, so it is true only when one was removed.
-                wasModified = wasModified || base.Contains(tempIterator.Current);
+                // Set only when an input element is found and removed.
                 if (base.Contains(tempIterator.Current))
+                {
                     base.Remove(tempIterator.Current);
+                    wasModified = true;
+                }
             }
             return wasModified;
         }
