@@ -16,9 +16,8 @@ internal class Connection
         // Port 3001 is fixed; only the host varies, and the TcpClient constructor connects
         // immediately, so a failed connect throws from here.
         sock = new TcpClient(server, 3001);
-        // The inner reader is used only for its BaseStream, so lines are decoded as UTF-8 from the
-        // raw socket stream.
-        br = new StreamReader(new StreamReader(sock.GetStream()).BaseStream, Encoding.UTF8);
+        // Lines are decoded as UTF-8 from the raw socket stream.
+        br = new StreamReader(sock.GetStream(), Encoding.UTF8);
     }
 
     /// <summary>Read a single line from the server.</summary>

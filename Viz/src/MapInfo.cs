@@ -68,6 +68,6 @@ public class MapInfo
 	
     public override System.String ToString()
     {
-        return new System.Text.StringBuilder("MapInfo: " + mapName + " " + fileName + " " + mapCenter + " " + ratio).ToString();
+        return "MapInfo: " + mapName + " " + fileName + " " + mapCenter + " " + ratio;
     }
 }

@@ -16,9 +16,7 @@ public class UTAttribute
     /// </summary>
     public UTAttribute(System.String type, System.Collections.ArrayList values)
     {
-        // This list is replaced at once by the argument, which is stored by reference and not
-        // copied.
-        this.values = new System.Collections.ArrayList(10);
+        // The list is stored by reference and not copied.
         this.type = type;
         this.values = values;
     }
@@ -51,18 +49,18 @@ public class UTAttribute
     /// </returns>
     public virtual System.Object getValue(int i)
     {
-        System.Object value_Renamed;
+        System.Object value;
         try
         {
             // A value is a string, or a UTAttribute for a nested braced group; only an
             // out-of-range index yields null.
-            value_Renamed = values[i];
+            value = values[i];
         }
         catch (System.ArgumentOutOfRangeException)
         {
-            value_Renamed = null;
+            value = null;
         }
-        return value_Renamed;
+        return value;
     }
 	
     /// <summary>
@@ -80,11 +78,11 @@ public class UTAttribute
     /// </summary>
     public override System.String ToString()
     {
-        System.String out_Renamed = new System.Text.StringBuilder("{ " + type + " ").ToString();
+        System.String text = "{ " + type + " ";
         for (int i = 0; i < values.Count; i++)
-            out_Renamed += values[i] + " ";
-        out_Renamed += "}";
-        return out_Renamed;
+            text += values[i] + " ";
+        text += "}";
+        return text;
     }
 
 
@@ -100,14 +98,14 @@ public class UTAttribute
 		// double spaces yield empty values.
 		if (firstOBrace == - 1)
 		{
-			System.String[] pieces = msg.Split((" ").ToCharArray());
+			System.String[] pieces = msg.Split(' ');
 			type = pieces[0];
 			if (type.ToUpper().Equals("string".ToUpper()))
 			{
-				System.String foo = new System.Text.StringBuilder().ToString();
+				System.String text = "";
 				for (int i = 1; i < pieces.Length; i++)
-					foo += pieces[i] + " ";
-				values.Add(foo);
+					text += pieces[i] + " ";
+				values.Add(text);
 			}
 			else if (type.ToUpper().Equals("location".ToUpper()))
 			{
@@ -148,7 +146,7 @@ public class UTAttribute
 		{
 			System.Int32 eos = msg.Length;
 			System.Int32 nlev = 0;
-			type = msg.Substring(0, (firstOBrace) - (0));
+			type = msg.Substring(0, firstOBrace);
 			type = type.Trim();
 			firstOBrace++;
 			// nlev counts nested open braces, so only a brace that closes at depth zero ends a

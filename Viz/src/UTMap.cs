@@ -78,7 +78,7 @@ public class UTMap : UserControl
 	{
 		dynamicObj.Clear();
 	}
-	private void  paintEmtpyComponent(System.Object ob, System.Windows.Forms.PaintEventArgs ev)
+	private void  paintEmptyComponent(System.Object ob, System.Windows.Forms.PaintEventArgs ev)
 	{
 		System.Drawing.Graphics g = ev.Graphics;
 		System.Drawing.Rectangle r = ev.ClipRectangle;
@@ -95,7 +95,7 @@ public class UTMap : UserControl
 		// If there is no map, just draw a border.
 		if (background == null)
 		{
-			paintEmtpyComponent(ob, ev);
+			paintEmptyComponent(ob, ev);
 			return;
 		}
 		

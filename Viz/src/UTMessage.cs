@@ -42,8 +42,8 @@ public class UTMessage
 		attribMap = new Hashtable();
 		
 		// A line with no '{' makes IndexOf return -1, and Substring then throws.
-		int i = msg.IndexOf((System.Char) '{');
-		type = msg.Substring(0, (i) - (0));
+		int i = msg.IndexOf('{');
+		type = msg.Substring(0, i);
 		type = type.Trim();
 		
 		int msglen = msg.Length;
@@ -70,7 +70,7 @@ public class UTMessage
 				{
 					// The text passed excludes the enclosing braces. Example: in "PLR {Name Bob}
 					// {Team 1}" the first group is "Name Bob".
-					UTAttribute a = new UTAttribute(msg.Substring(i, (j) - (i)));
+					UTAttribute a = new UTAttribute(msg.Substring(i, j - i));
 					SupportClass.PutElement(attribMap, a.AttribType, a);
 					// Move j onto the next open parenthesis, if there is one; the loop's step
 					// then lands on the group's first character.
@@ -87,7 +87,7 @@ public class UTMessage
 		// leaves i at its start.
 		if (i != msglen)
 		{
-			throw new System.ArgumentException("UTMessage: parenthesis " + "mismatch");
+			throw new System.ArgumentException("UTMessage: parenthesis mismatch");
 		}
 	}
 	virtual public System.String MsgType
@@ -126,8 +126,7 @@ public class UTMessage
 	{
 		get
 		{
-			System.String ret = "";
-			ret = (System.String) getValue(NAME, 0);
+			System.String ret = (System.String) getValue(NAME, 0);
 			if (ret == null)
 			{
 				System.Console.Error.WriteLine("Error: Programmer attempted to call getName on something with no name.");
@@ -155,19 +154,18 @@ public class UTMessage
 	/// <summary>
 	/// The attribute must exist. The index selects one of its values.
 	/// </summary>
-	virtual public System.Object getValue(System.String type, int value_Renamed)
+	virtual public System.Object getValue(System.String type, int index)
 	{
-		return ((UTAttribute) attribMap[type]).getValue(value_Renamed);
+		return ((UTAttribute) attribMap[type]).getValue(index);
 	}
 	override public System.String ToString()
 	{
-		System.String ret = (System.String) new System.Text.StringBuilder(type + " ").ToString();
+		System.String ret = type + " ";
 		ArrayList vals = AllData;
 		while (vals.Count != 0)
 		{
-			System.Object tempObject = vals[0];
+			System.Object v = vals[0];
 			vals.RemoveAt(0);
-			System.Object v = tempObject;
 			ret = ret + v.ToString() + " ";
 		}
 		return ret;

@@ -19,7 +19,7 @@ internal class UTPlayer:UTItem
 		// Converts the second rotation component to radians, with 65535 as a full turn. Example:
 		// 16384 gives about pi/2, so xDir is 0 and yDir is 20, pointing down the screen.
 		rot[1] = Double.Parse((System.String) msg.getValue(UTMessage.ROTATION, 1), System.Globalization.CultureInfo.InvariantCulture);
-		rot[1] = rot[1] / (65535)*2 * Math.PI;
+		rot[1] = rot[1] / 65535 * 2 * Math.PI;
 		// The heading line is a fixed 20 pixels long at any zoom.
 		xDir = (int) (Math.Cos(rot[1]) * 20);
 		yDir = (int) (Math.Sin(rot[1]) * 20);
@@ -29,13 +29,13 @@ internal class UTPlayer:UTItem
 		
 		// Teams 0 to 3 get their own colours. Anything else, including -1 from an unparsable Team,
 		// is gray.
-		if (team == 0)
+		if (team == (int) BotColour.Red)
 			color = Color.Red;
-		else if (team == 1)
+		else if (team == (int) BotColour.Blue)
 			color = Color.Blue;
-		else if (team == 2)
+		else if (team == (int) BotColour.Green)
 			color = Color.Green;
-		else if (team == 3)
+		else if (team == (int) BotColour.Gold)
 			color = Color.Gold;
 		else
 			color = Color.Gray;

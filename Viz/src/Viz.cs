@@ -170,8 +170,8 @@ public class Viz:IThreadRunnable
 							// Keeps the text after the first '-' in lower case. Example: "DM-Deck16"
 							// becomes "deck16". With no '-', the whole name is used. Map names in the
 							// settings file must be lower case to match.
-							name = name.Substring(name.IndexOf((System.Char) '-') + 1).ToLower();
-							MapInfo nfo = ((MapInfo) mapMap[name]);
+							name = name.Substring(name.IndexOf('-') + 1).ToLower();
+							MapInfo nfo = (MapInfo) mapMap[name];
 							if (nfo != null)
 							{
 								playerList.Clear();
@@ -255,7 +255,7 @@ public class Viz:IThreadRunnable
 			}
 			catch (System.IO.IOException)
 			{
-				System.Console.Error.WriteLine("Viz: Failed to close socket " + "properly on exiting thread");
+				System.Console.Error.WriteLine("Viz: Failed to close socket properly on exiting thread");
 			}
 		}
 	}
@@ -275,10 +275,7 @@ public class Viz:IThreadRunnable
 		
 		try
 		{
-			
-			System.IO.StreamReader tempReader;
-			tempReader = new System.IO.StreamReader(filename);
-			mapFile = new System.IO.StreamReader(tempReader.BaseStream, System.Text.Encoding.UTF8);
+			mapFile = new System.IO.StreamReader(filename, System.Text.Encoding.UTF8);
 			
 			curLine = mapFile.ReadLine();
 			for (; curLine != null; curLine = mapFile.ReadLine())
