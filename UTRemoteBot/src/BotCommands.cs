@@ -54,10 +54,9 @@ namespace UTRemoteBot
         /// </summary>
         public void Shoot(UTVector location, bool useAltFire)
         {
-            string command;
             // Builds a command such as "shoot {location <vector>} {alt False}". The vector's
             // ToString output goes into the braces unchanged.
-            command = "shoot {location " + location + "} " +
+            string command = "shoot {location " + location + "} " +
                         (useAltFire ? "{alt True}" : "{alt False}");
             gameCommunicator.SendMessage(command);
         }
@@ -67,9 +66,8 @@ namespace UTRemoteBot
         /// </summary>
         public void Shoot(UTVector location, string targetID, bool useAltFire)
         {
-            string command;
             // The target ID is sent as given and is not checked against the map.
-            command = "shoot {location " + location + "} {target " + targetID + "} " +
+            string command = "shoot {location " + location + "} {target " + targetID + "} " +
                         (useAltFire ? "{alt True}" : "{alt False}");
             gameCommunicator.SendMessage(command);
         }
@@ -79,9 +77,8 @@ namespace UTRemoteBot
         /// </summary>
         public void Shoot(UTObject targetObject, bool useAltFire)
         {
-            string command;
             // Takes the location and ID from the object, so it must not be null.
-            command = "shoot {location " + targetObject.Location + "} {target " + targetObject.ID + "} " +
+            string command = "shoot {location " + targetObject.Location + "} {target " + targetObject.ID + "} " +
                         (useAltFire ? "{alt True}" : "{alt False}");
             gameCommunicator.SendMessage(command);
         }
@@ -158,7 +155,7 @@ namespace UTRemoteBot
             // Scales degrees so that a full turn of 360 maps to 65535. For example, 90 gives
             // 16383.75, which is truncated to 16383. Inputs outside 0..180 are not clamped and scale
             // in the same way.
-            int val = (int) (((double) (degrees) / (double) 360) * 65535.0);
+            int val = (int) (degrees / 360.0 * 65535.0);
             // The scaled amount is sent as a relative turn.
             gameCommunicator.SendMessage("rotate {amount " + val + "}");
         }
@@ -178,7 +175,7 @@ namespace UTRemoteBot
         public void RotateTo(int degrees)
         {
             // For example, 45 degrees gives 8191.875, which is truncated to 8191.
-            int val = (int)(((double)(degrees) / (double)360) * 65535.0);
+            int val = (int)(degrees / 360.0 * 65535.0);
             gameCommunicator.SendMessage("turnto {rotation 0," + val + ",0}");
         }
 

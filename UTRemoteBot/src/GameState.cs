@@ -200,16 +200,14 @@ namespace UTRemoteBot
                         }
                     }
 
-                    UTPlayerScore newScore;
                     // Otherwise, create a new object for your ID and score and add it to the list
                     if (!found)
                     {
-                        newScore = new UTPlayerScore(keys[i], teamname, num);
-                        this.scoresList.Add(newScore);
+                        this.scoresList.Add(new UTPlayerScore(keys[i], teamname, num));
                     }
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     // There was a conversion error, skip this score
                 }

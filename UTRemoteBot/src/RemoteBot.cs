@@ -194,11 +194,11 @@ namespace UTRemoteBot
 
 
         // A Queue to collect received server messages:
-        private Queue<UTMessage> messageQueue = new Queue<UTMessage>(512);
+        private Queue<UTMessage> messageQueue = new Queue<UTMessage>(UTConnection.MAX_MESSAGES);
         /// <summary>
         /// Declared with the same capacity as messageQueue.
         /// </summary>
-        private Queue<UTMessage> messageQueueASync = new Queue<UTMessage>(512);
+        private Queue<UTMessage> messageQueueASync = new Queue<UTMessage>(UTConnection.MAX_MESSAGES);
 
         /// <summary>
         /// The only constructor, with overloads.
@@ -588,9 +588,9 @@ namespace UTRemoteBot
             for (int i = 0; i < nodes.Length; i++)
             {
                 // The offset of 2 matches the skipped keys.
-                String en = pathMsg.Values[i + 2];
+                String entry = pathMsg.Values[i + 2];
                 // Splits on spaces and commas. For example, "N1 1,2,3" gives ["N1","1","2","3"].
-                String[] elements = en.Split(' ', ',');
+                String[] elements = entry.Split(' ', ',');
 
                 // Parsed from elements 1 to 3.
                 float x, y, z;

@@ -565,7 +565,6 @@ namespace UTRemoteBot
         {
             // Wait a short while for data between the server and the client application
             int maxRetries = 100;
-            bool timeOut = false;
             int numRetries = 0;
 
             // If the TCPClient is null, or there's data available
@@ -1036,7 +1035,7 @@ namespace UTRemoteBot
             // Without a matching key, without commas, or with fewer than three parts, the result
             // is (-1,-1,-1). With a duplicated key the last match wins, because the loop does not
             // break.
-            UTVector retVector = new UTVector((float)-1, (float)-1, (float)-1);
+            UTVector retVector = new UTVector(-1, -1, -1);
             String tempKey = key.ToLower();
             for (int i = 0; i < messageKeys.Length; i++)
             {
@@ -1056,7 +1055,7 @@ namespace UTRemoteBot
                                 retVector.Y = (float)Double.Parse(cArray[1], CultureInfo.InvariantCulture);
                                 retVector.Z = (float)Double.Parse(cArray[2], CultureInfo.InvariantCulture);
                             }
-                            catch (System.FormatException e)
+                            catch (System.FormatException)
                             {
                                 // Middle guy dun goofed, terminate ourselves because our program is flawwed somewhere
                                 throw new UTAttributeTypeException("Error: programmer has misused getVector3Value in the UTMessage class.");
@@ -1084,7 +1083,7 @@ namespace UTRemoteBot
                     {
                         retVal = int.Parse(CleanEndings(this.messageContents[i]));
                     }
-                    catch (System.FormatException e)
+                    catch (System.FormatException)
                     {
                         // Middle guy dun goofed, terminate ourselves because our program is flawwed somewhere
                         throw new UTAttributeTypeException("Error: programmer has misused getIntValue in the UTMessage class.");
@@ -1111,7 +1110,7 @@ namespace UTRemoteBot
                     {
                         retVal = Convert.ToBoolean(CleanEndings(this.messageContents[i]));
                     }
-                    catch (System.FormatException e)
+                    catch (System.FormatException)
                     {
                         // Middle guy dun goofed, terminate ourselves because our program is flawwed somewhere
                         throw new UTAttributeTypeException("Error: programmer has misused getIntValue in the UTMessage class.");
@@ -1127,7 +1126,7 @@ namespace UTRemoteBot
         public float GetFloatValue(String key)
         {
             // A missing key gives -1.
-            float retVal = (float)-1;
+            float retVal = -1;
             String tempKey = key.ToLower();
             for (int i = 0; i < messageKeys.Length; i++)
             {
@@ -1137,7 +1136,7 @@ namespace UTRemoteBot
                     {
                         retVal = (float)Double.Parse(CleanEndings(this.messageContents[i]), CultureInfo.InvariantCulture);
                     }
-                    catch (System.FormatException e)
+                    catch (System.FormatException)
                     {
                         // Middle guy dun goofed, terminate ourselves because our program is flawwed somewhere
                         throw new UTAttributeTypeException("Error: programmer has misused getFloatValue in the UTMessage class.");

@@ -38,68 +38,68 @@ namespace UTRemoteBot
                 && (invMessage.MessageType == "INV" || invMessage.MessageType == "SINV"))
             {
                 // Test for Weapon
-                String[] weapons = Enum.GetNames(typeof(UTWeaponName));
+                String[] itemNames = Enum.GetNames(typeof(UTWeaponName));
                 // Same order and substring rule as UTItem: weapons, ammo, armour, then health.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Uses the ID set by the base constructor.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as a weapon.
                         itemType = ItemType.Weapon;
                         // Compared later with WeaponType.
-                        actualClass = (int)Enum.Parse(typeof(UTWeaponName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTWeaponName), itemName);
                         // Stops at the first match.
                         return;
                     }
                 }
 
                 // Now for Ammo
-                weapons = Enum.GetNames(typeof(UTAmmoName));
+                itemNames = Enum.GetNames(typeof(UTAmmoName));
                 // Ammo is checked only when no weapon name matched.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Same substring rule.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as ammo.
                         itemType = ItemType.Ammo;
                         // Compared later with AmmoType.
-                        actualClass = (int)Enum.Parse(typeof(UTAmmoName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTAmmoName), itemName);
                         // Stops at the first match.
                         return;
                     }
                 }
 
                 // Now for Armour
-                weapons = Enum.GetNames(typeof(UTArmourName));
+                itemNames = Enum.GetNames(typeof(UTArmourName));
                 // Armour is checked next.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Same substring rule.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as armour.
                         itemType = ItemType.Armour;
                         // Compared later with ArmourType.
-                        actualClass = (int)Enum.Parse(typeof(UTArmourName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTArmourName), itemName);
                         // Stops at the first match.
                         return;
                     }
                 }
 
                 // Now for Health items
-                weapons = Enum.GetNames(typeof(UTHealthName));
+                itemNames = Enum.GetNames(typeof(UTHealthName));
                 // Health is checked last.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Same substring rule.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as health.
                         itemType = ItemType.Health;
                         // Compared later with HealthType.
-                        actualClass = (int)Enum.Parse(typeof(UTHealthName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTHealthName), itemName);
                         // Stops at the first match.
                         return;
                     }

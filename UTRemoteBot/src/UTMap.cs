@@ -54,22 +54,22 @@ namespace UTRemoteBot
         internal void ParseVisInfo(UTVisConnection visCommunicator)
         {
             // Holds one line per loop pass.
-            string messages = "";
+            string line = "";
 
             // Reads until a null or empty line arrives, or an END message.
             while (true)
             {
                 // Blocks on the socket until a line arrives.
-                messages = visCommunicator.ReadLine();
+                line = visCommunicator.ReadLine();
                 // A null or empty line ends parsing.
-                if (messages == null || messages == "")
+                if (line == null || line == "")
                 {
                     // Stops parsing.
                     break;
                 }
 
                 // One message is built per line.
-                UTMessage message = new UTMessage(messages);
+                UTMessage message = new UTMessage(line);
                 // NAV lines become navigation points.
                 if (message.MessageType == "NAV")
                 {

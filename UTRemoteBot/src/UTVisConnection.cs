@@ -77,7 +77,7 @@ namespace UTRemoteBot
                 // Connects synchronously and blocks.
                 sock = new TcpClient(server, port);
                 // The reader decodes the stream as UTF-8.
-                br = new StreamReader(new StreamReader(sock.GetStream()).BaseStream, Encoding.UTF8);
+                br = new StreamReader(sock.GetStream(), Encoding.UTF8);
             }
             catch (SocketException e)
             {

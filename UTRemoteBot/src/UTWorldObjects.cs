@@ -87,70 +87,70 @@ namespace UTRemoteBot
                 id = invMessage.GetStringValue("ID");
 
                 // Test for Weapon
-                String[] weapons = Enum.GetNames(typeof(UTWeaponName));
+                String[] itemNames = Enum.GetNames(typeof(UTWeaponName));
                 // Weapons are checked first, so an ID containing both a weapon name and an ammo
                 // name is classed as a weapon.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Substring match. The first enum name found in the ID wins, in declaration
                     // order.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as a weapon.
                         itemType = ItemType.Weapon;
                         // The integer value of the name, later compared with WeaponType.
-                        actualClass = (int)Enum.Parse(typeof(UTWeaponName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTWeaponName), itemName);
                         // Stops at the first match.
                         return;
                     }
                 }
 
                 // Now for Ammo
-                weapons = Enum.GetNames(typeof(UTAmmoName));
+                itemNames = Enum.GetNames(typeof(UTAmmoName));
                 // Ammo is checked only if no weapon name matched.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Same substring rule as for weapons.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as ammo.
                         itemType = ItemType.Ammo;
                         // Compared later with AmmoType.
-                        actualClass = (int)Enum.Parse(typeof(UTAmmoName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTAmmoName), itemName);
                         // Stops at the first match.
                         return;
                     }
                 }
 
                 // Now for Armour
-                weapons = Enum.GetNames(typeof(UTArmourName));
+                itemNames = Enum.GetNames(typeof(UTArmourName));
                 // Armour is checked only if neither a weapon nor an ammo name matched.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Same substring rule.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as armour.
                         itemType = ItemType.Armour;
                         // Compared later with ArmourType.
-                        actualClass = (int)Enum.Parse(typeof(UTArmourName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTArmourName), itemName);
                         // Stops at the first match.
                         return;
                     }
                 }
 
                 // Now for Health items
-                weapons = Enum.GetNames(typeof(UTHealthName));
+                itemNames = Enum.GetNames(typeof(UTHealthName));
                 // Health is checked last.
-                foreach (String weaponName in weapons)
+                foreach (String itemName in itemNames)
                 {
                     // Same substring rule.
-                    if (id.ToLower().Contains(weaponName.ToLower()))
+                    if (id.ToLower().Contains(itemName.ToLower()))
                     {
                         // Classed as health.
                         itemType = ItemType.Health;
                         // Compared later with HealthType.
-                        actualClass = (int)Enum.Parse(typeof(UTHealthName), weaponName);
+                        actualClass = (int)Enum.Parse(typeof(UTHealthName), itemName);
                         // Stops at the first match.
                         return;
                     }
