@@ -209,7 +209,7 @@ namespace UTRemoteBot
         public void ChangeWeapon(WeaponType type)
         {
             // The inventory lookup signals a weapon that is not held by returning an empty string.
-            String ID = theBot.GetInvetoryItemID(type);
+            String ID = theBot.GetInventoryItemID(type);
             // Nothing is sent when the weapon is not held.
             if (ID != "")
                 gameCommunicator.SendMessage("changeweapon {" + ID + "}");

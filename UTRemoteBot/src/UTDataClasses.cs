@@ -1307,7 +1307,7 @@ namespace UTRemoteBot
         /// </summary>
         /// <param name="type">The weapon type.</param>
         /// <returns>A string representing the item ID.</returns>
-        internal String GetInvetoryItemID(WeaponType type)
+        internal String GetInventoryItemID(WeaponType type)
         {
             return this.inventory[(int)type];
         }
